@@ -22,16 +22,16 @@ namespace BoF4Viewer.Data {
             int currentY = (int)paddingY;
 
             // Paint all animations
+            BitmapData lockedData = img.LockBits(new Rectangle(0, 0, imgWidth, imgHeight), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
             for (int i = 0; i < character.Count; i++) {
                 Animation anim = character[i];
                 int animHeight = anim.Height;
                 // Then draw the animation, which draws all frames
-                BitmapData lockedData = img.LockBits(new Rectangle(0, currentY, imgWidth, animHeight), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
-                int* animationRowPointer = (int*)lockedData.Scan0.ToPointer();
+                int* animationRowPointer = (int*)lockedData.Scan0.ToPointer() + currentY * imgWidth;
                 DrawAnimation(animationRowPointer, imgWidth, anim, graphics, palette, mapEntry, paddingX, equalWidths, drawBorders, drawUnused, drawColor0);
-                img.UnlockBits(lockedData);
                 currentY += animHeight + (int)paddingY;
             }
+            img.UnlockBits(lockedData);
 
             return img;
         }
@@ -129,7 +129,7 @@ namespace BoF4Viewer.Data {
                         height = bottom - top;
                     }
 
-                    if (drawBorders) DrawBorder(rowTopLeft + currentX, width, height, imgWidth, top, equalWidths ? right : xRight, unusedColor);
+                    if (drawBorders) DrawBorder(rowTopLeft + currentX, width, height, imgWidth, bottom, equalWidths ? right : xRight, unusedColor);
 
                     currentX += width + paddingX;
                 }

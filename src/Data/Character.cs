@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+
+namespace BoF4Viewer.Data {
+    public class Character {
+        // Table of u16 offsets from the character's start, one per animation
+        private Animation[] animations;
+        public Animation this[int index] {
+            get { return animations[index]; }
+        }
+        public int Count {
+            get { return animations.Length; }
+        }
+
+        public Character(BinaryReader reader) {
+            long start = reader.BaseStream.Position;
+            ushort first = reader.ReadUInt16();
+            ushort[] offsets = new ushort[first / 2];
+            if (offsets.Length > 0) offsets[0] = first;
+            for (int i = 1; i < offsets.Length; i++) offsets[i] = reader.ReadUInt16();
+            animations = new Animation[offsets.Length];
+            for (int i = 0; i < offsets.Length; i++) {
+                reader.BaseStream.Position = start + offsets[i];
+                animations[i] = new Animation(reader);
+            }
+        }
+
+        // Widest row as Painter.DrawAnimation steps currentX through it
+        public int GetWidth(int paddingX, bool equalWidths, bool drawUnused) {
+            int width = paddingX;
+            foreach (Animation anim in animations) {
+                int left, right, top, bottom;
+                anim.GetBounds(out left, out right, out top, out bottom);
+                int equalWidth = Math.Max(right, 0) - Math.Min(left, 0);
+                int currentX = paddingX;
+                for (int i = 0; i < anim.Count; i++) {
+                    currentX += (equalWidths ? equalWidth : FrameWidth(anim[i])) + paddingX;
+                }
+                if (drawUnused) {
+                    currentX += 2 * paddingX;
+                    for (int i = 0; i < anim.UnusedCount; i++) {
+                        currentX += (equalWidths ? equalWidth : FrameWidth(anim.GetUnusedFrame(i))) + paddingX;
+                    }
+                }
+                width = Math.Max(width, currentX);
+            }
+            return width;
+        }
+
+        public int GetHeight(int paddingY) {
+            int height = paddingY;
+            foreach (Animation anim in animations) height += anim.Height + paddingY;
+            return height;
+        }
+
+        private static int FrameWidth(Frame frame) {
+            int left, right, top, bottom;
+            frame.GetBounds(out left, out right, out top, out bottom);
+            return right - left;
+        }
+    }
+}
