@@ -14,13 +14,10 @@ namespace BoF4Viewer.Data {
 
         public Character(BinaryReader reader) {
             long start = reader.BaseStream.Position;
-            ushort first = reader.ReadUInt16();
-            ushort[] offsets = new ushort[first / 2];
-            if (offsets.Length > 0) offsets[0] = first;
-            for (int i = 1; i < offsets.Length; i++) offsets[i] = reader.ReadUInt16();
-            animations = new Animation[offsets.Length];
-            for (int i = 0; i < offsets.Length; i++) {
-                reader.BaseStream.Position = start + offsets[i];
+            animations = new Animation[reader.ReadUInt16() / 2];
+            for (int i = 0; i < animations.Length; i++) {
+                reader.BaseStream.Position = start + 2 * i;
+                reader.BaseStream.Position = start + reader.ReadUInt16();
                 animations[i] = new Animation(reader);
             }
         }
