@@ -58,25 +58,25 @@ namespace BoF4Viewer.Data {
         }
 
         public EMI(string filename) {
-            BinaryReader reader = new BinaryReader(File.OpenRead(filename));
-            // File header
-            int numEntries = reader.ReadInt32();
-            int secondU32 = reader.ReadInt32();
-            if (secondU32 != 1) throw new InvalidDataException("Second u32 is not 1 but 0x" + secondU32.ToString("X"));
-            string tableHeader = new string(reader.ReadChars(8));
-            if (tableHeader != "MATH_TBL") throw new InvalidDataException("Table Header is not 'MATH_TBL' but '" + tableHeader + "'");
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(filename))) {
+                // File header
+                int numEntries = reader.ReadInt32();
+                int secondU32 = reader.ReadInt32();
+                if (secondU32 != 1) throw new InvalidDataException("Second u32 is not 1 but 0x" + secondU32.ToString("X"));
+                string tableHeader = new string(reader.ReadChars(8));
+                if (tableHeader != "MATH_TBL") throw new InvalidDataException("Table Header is not 'MATH_TBL' but '" + tableHeader + "'");
 
-            // Read File List/Table
-            entries = new FileEntry[numEntries];
+                // Read File List/Table
+                entries = new FileEntry[numEntries];
 
-            long fileStart = reader.BaseStream.Position + numEntries * 16; // 16 bytes per entry + position after reading table header
-            for (int i = 0; i < numEntries; i++) {
-                // Pad file start to 2048 bytes
-                fileStart = padTo(fileStart, 2048);
-                entries[i] = new FileEntry(reader, fileStart);
-                fileStart += entries[i].Length;
+                long fileStart = reader.BaseStream.Position + numEntries * 16; // 16 bytes per entry + position after reading table header
+                for (int i = 0; i < numEntries; i++) {
+                    // Pad file start to 2048 bytes
+                    fileStart = padTo(fileStart, 2048);
+                    entries[i] = new FileEntry(reader, fileStart);
+                    fileStart += entries[i].Length;
+                }
             }
-            reader.Close();
         }
 
         private long padTo(long value, int blockSize) {
