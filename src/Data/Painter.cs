@@ -19,17 +19,16 @@ namespace BoF4Viewer.Data {
             // Make a bitmap of that size and lock it
             int imgWidth = character.GetWidth(paddingX, equalWidths, drawUnused), imgHeight = character.GetHeight(paddingY);
             Bitmap img = new Bitmap(imgWidth, imgHeight, PixelFormat.Format32bppArgb);
-            int currentY = (int)paddingY;
+            int currentY = paddingY;
 
             // Paint all animations
             BitmapData lockedData = img.LockBits(new Rectangle(0, 0, imgWidth, imgHeight), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
             for (int i = 0; i < character.Count; i++) {
                 Animation anim = character[i];
-                int animHeight = anim.Height;
                 // Then draw the animation, which draws all frames
                 int* animationRowPointer = (int*)lockedData.Scan0.ToPointer() + currentY * imgWidth;
                 DrawAnimation(animationRowPointer, imgWidth, anim, graphics, palette, mapEntry, paddingX, equalWidths, drawBorders, drawUnused, drawColor0);
-                currentY += animHeight + (int)paddingY;
+                currentY += anim.Height + paddingY;
             }
             img.UnlockBits(lockedData);
 
