@@ -135,26 +135,26 @@ namespace BoF4Viewer.Data {
             }
         }
 
-        private static unsafe void DrawBorder(int* frametopleft, int width, int height, int imgWidth, int ytop, int xright, int color) {
-            int* origin = frametopleft + width + height * imgWidth;
+        private static unsafe void DrawBorder(int* frametopleft, int width, int height, int imgWidth, int bottom, int right, int color) {
+            int* bottomRight = frametopleft + width + height * imgWidth;
             // Draw outer rectangle
             int* topleft = frametopleft - (imgWidth + 1);
             for (int i = 0; i < width + 2; i++) {
                 topleft[i] = color; // along top edge
-                *(origin - i) = color; // along bottom edge
+                *(bottomRight - i) = color; // along bottom edge
             }
             for (int i = 0; i < height + 2; i++) {
                 topleft[i * imgWidth] = color; // along left edge
-                *(origin - i * imgWidth) = color; // along right edge
+                *(bottomRight - i * imgWidth) = color; // along right edge
             }
 
             // Draw origin
-            ytop = Math.Max(0, Math.Min(ytop, height));
-            xright = Math.Max(0, Math.Min(xright, width));
-            *(origin - ytop * imgWidth) = originColor; // left center
-            *(origin - ytop * imgWidth - (width + 1)) = originColor; // right center
-            *(origin - xright) = originColor; // bottom center
-            *(origin - xright - (height + 1) * imgWidth) = originColor; // top center
+            bottom = Math.Max(0, Math.Min(bottom, height));
+            right = Math.Max(0, Math.Min(right, width));
+            *(bottomRight - bottom * imgWidth) = originColor; // right center
+            *(bottomRight - bottom * imgWidth - (width + 1)) = originColor; // left center
+            *(bottomRight - right) = originColor; // bottom center
+            *(bottomRight - right - (height + 1) * imgWidth) = originColor; // top center
         }
 
         private static unsafe void DrawFrame(int* origin, int imgWidth, Frame frame, Graphics graphics, Palette palette, SheetMap.SheetMapEntry mapEntry, bool drawColor0) {
